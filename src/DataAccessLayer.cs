@@ -62,6 +62,7 @@ namespace PhoneAppLLS
         {
             try
             {
+                LoadVaultFromIsolatedStorage();
             }
 
             catch

@@ -23,5 +23,11 @@ namespace PhoneAppLLS
             DataAccessLayer DAL = (Application.Current as App).DAL;
             DAL.ListShowAll = false;
         }
+
+        private void buttonSave_Click(object sender, RoutedEventArgs e)
+        {
+            DataAccessLayer DAL = (Application.Current as App).DAL;
+            DAL.SaveVaultToIsolatedStorage();
+        }
     }
 }

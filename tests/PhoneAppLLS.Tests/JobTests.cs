@@ -14,5 +14,16 @@ namespace PhoneAppLLS.Tests
             Assert.Equal("t", GroupOf(page, "Test 0"));
             Assert.Equal("s", GroupOf(page, "SharePoint Admin on server7.example"));
         }
+
+        [Fact]
+        public void SaveInOptionsKeepsTheVaultForTheNextStart()
+        {
+            Pages("tap add\ntype textBoxCaption Zebra\ntap ok\ntap Keysafe\ntap delete\nok\ntap options\ntap save\n");
+
+            string page = Pages("")[0];
+
+            Assert.Equal("z", GroupOf(page, "Zebra"));
+            Assert.Null(GroupOf(page, "Keysafe"));
+        }
     }
 }
