@@ -19,7 +19,8 @@ namespace PhoneAppLLS
 
         private void ShowVault()
         {
-            
+            var DAL = (Application.Current as App).DAL;
+            longListSelectorVaultEntries.ItemTemplate = (DataTemplate)Resources[DAL.ListShowAll ? "ItemTemplateShowAll" : "ItemTemplateShowTitle"];
             longListSelectorVaultEntries.ItemsSource = new AGroupedVaultEntry();
             longListSelectorVaultEntries.SelectedItem = null;
         }

@@ -16,12 +16,14 @@ namespace PhoneAppLLS
         {
             DataAccessLayer DAL = (Application.Current as App).DAL;
             DAL.ListShowAll = true;
+            DAL.ListReloadRequired = true;
         }
 
         private void OnShowTitle(object sender, RoutedEventArgs e)
         {
             DataAccessLayer DAL = (Application.Current as App).DAL;
             DAL.ListShowAll = false;
+            DAL.ListReloadRequired = true;
         }
 
         private void buttonSave_Click(object sender, RoutedEventArgs e)

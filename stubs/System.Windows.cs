@@ -15,12 +15,22 @@ namespace System.Windows
     public class FrameworkElement : UIElement
     {
         public string Name { get; set; }
+        public ResourceDictionary Resources { get; private set; }
         public event RoutedEventHandler Loaded;
+
+        public FrameworkElement()
+        {
+            Resources = new ResourceDictionary();
+        }
 
         internal void RaiseLoaded()
         {
             if (Loaded != null) Loaded(this, new RoutedEventArgs());
         }
+    }
+
+    public class ResourceDictionary : Dictionary<object, object>
+    {
     }
 
     public class Application

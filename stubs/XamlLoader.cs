@@ -62,7 +62,7 @@ namespace System.Windows
 
             foreach (XElement child in element.Elements())
             {
-                // A property element such as ApplicationBar.MenuItems fills or sets that property.
+                // A property element such as ApplicationBar.MenuItems or Resources fills or sets that property.
                 bool isProperty = child.Name.LocalName.Contains('.');
                 PropertyInfo property = isProperty
                     ? type.GetProperty(child.Name.LocalName.Split('.').Last())
@@ -75,6 +75,7 @@ namespace System.Windows
                     if (value == null) continue;
                     object current = property.GetValue(target);
                     if (current is IList) ((IList)current).Add(value);
+                    else if (current is IDictionary) ((IDictionary)current)[(string)item.Attribute(X + "Key")] = value;
                     else property.SetValue(target, value);
                 }
             }

@@ -25,5 +25,14 @@ namespace PhoneAppLLS.Tests
             Assert.Equal("z", GroupOf(page, "Zebra"));
             Assert.Null(GroupOf(page, "Keysafe"));
         }
+
+        [Fact]
+        public void ListModeFromOptionsShowsAllFieldsOrCaptionsAlone()
+        {
+            string[] pages = Pages("tap options\ntap show all\nback\ntap options\ntap show title only\nback\n");
+
+            Assert.Contains("\n    My Bank  Joe Bloggs  4567\n", pages[3]);
+            Assert.Contains("\n    My Bank\n", pages[6]);
+        }
     }
 }
