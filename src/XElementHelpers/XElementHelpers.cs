@@ -41,7 +41,7 @@ namespace XElementHelpers
             }
             else
             {
-                return Convert.ToDouble(dt.Value);
+                return Convert.ToDouble(dt.Value, System.Globalization.CultureInfo.InvariantCulture);
             }
         }
 

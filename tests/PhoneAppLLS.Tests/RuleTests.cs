@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using XElementHelpers;
@@ -147,6 +148,21 @@ namespace PhoneAppLLS.Tests
             Assert.Equal(new DateTime(2024, 3, 5), new XElement("e", "2024-03-05").ToDate());
             Assert.Equal("x", new XElement("e", "x").ToStringNull());
             Assert.Equal("x", new XAttribute("a", "x").ToStringNull());
+        }
+
+        [Fact]
+        public void ADecimalPointReadsTheSameUnderACommaCulture()
+        {
+            CultureInfo machine = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(1.5, new XElement("e", "1.5").ToDouble0());
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = machine;
+            }
         }
     }
 }
