@@ -128,12 +128,12 @@ namespace PhoneAppLLS
         private string GetSetting(string Name)
         {
             IsolatedStorageSettings settings = IsolatedStorageSettings.ApplicationSettings;
-            string TextBlock = "";
-            settings.TryGetValue<string>(Name, out TextBlock);
+            string Value = "";
+            settings.TryGetValue<string>(Name, out Value);
 
-            if (TextBlock == null) TextBlock = "";
+            if (Value == null) Value = "";
 
-            return TextBlock;
+            return Value;
         }
 
         public void SaveVaultToIsolatedStorage()
@@ -214,9 +214,9 @@ namespace PhoneAppLLS
         {
             try
             {
-                string[] foo = new string[this.VaultEntries.Keys.Count];
-                this.VaultEntries.Keys.CopyTo(foo, 0);
-                List<string> keyList = new List<string>(foo);
+                string[] keys = new string[this.VaultEntries.Keys.Count];
+                this.VaultEntries.Keys.CopyTo(keys, 0);
+                List<string> keyList = new List<string>(keys);
                 keyList.Sort();
 
                 Dictionary<string, VaultEntry> newDict = new Dictionary<string, VaultEntry>();
@@ -294,12 +294,12 @@ namespace PhoneAppLLS
         {
             try
             {
-                VaultEntry[] foo = new VaultEntry[this.VaultEntries.Count];
-                this.VaultEntries.Values.CopyTo(foo, 0);
+                VaultEntry[] entries = new VaultEntry[this.VaultEntries.Count];
+                this.VaultEntries.Values.CopyTo(entries, 0);
 
                 if (Index < VaultEntries.Count && Index >= 0)
                 {
-                    return foo[Index].Clone();
+                    return entries[Index].Clone();
                 }
 
                 return null;

@@ -59,8 +59,8 @@ namespace PhoneAppLLS
 
             foreach(VaultEntry item in DAL.VaultEntries.Values)
             {
-                string Caption = VaultEntry.GetCaptionGroup(item);
-                int index = (Caption == "#" ? 0 : (Char)(Caption[0]) - 'a' + 1);
+                string CaptionGroup = VaultEntry.GetCaptionGroup(item);
+                int index = (CaptionGroup == "#" ? 0 : (Char)(CaptionGroup[0]) - 'a' + 1);
                 this[index].Items.Add(item);
             }
         }
