@@ -141,8 +141,7 @@ namespace PhoneAppLLS
             IsolatedStorageSettings settings = IsolatedStorageSettings.ApplicationSettings;
             settings.Clear();
 
-            XElement masterkey = SaveVaultToXML();
-            settings["MasterKey"] = masterkey.ToString();
+            settings["MasterKey"] = SaveVaultToXML().ToString();
 
             settings.Save();
         }
@@ -178,7 +177,7 @@ namespace PhoneAppLLS
                     throw new Exception("caption cannot be empty");
                 }
 
-                VaultEntry t = new VaultEntry();
+                VaultEntry t;
 
                 VaultEntries.TryGetValue(Entry.Caption, out t);
 
@@ -220,7 +219,7 @@ namespace PhoneAppLLS
                 keyList.Sort();
 
                 Dictionary<string, VaultEntry> newDict = new Dictionary<string, VaultEntry>();
-                VaultEntry t = new VaultEntry();
+                VaultEntry t;
                 foreach (string key in keyList)
                 {
                     this.VaultEntries.TryGetValue(key, out t);
@@ -256,7 +255,7 @@ namespace PhoneAppLLS
         {
             try
             {
-                VaultEntry t = new VaultEntry();
+                VaultEntry t;
                 VaultEntries.TryGetValue(Key, out t);
 
                 if (t == null) throw new Exception(string.Format("Cannot find: {0}", Key));
@@ -276,7 +275,7 @@ namespace PhoneAppLLS
         {
             try
             {
-                VaultEntry t = new VaultEntry();
+                VaultEntry t;
                 VaultEntries.TryGetValue(Key, out t);
 
                 if (t == null) return null;

@@ -58,7 +58,7 @@ namespace PhoneAppLLS
 
                         if (state.ContainsKey("key"))
                         {
-                            string key = Convert.ToString(state["key"]);
+                            string key = state["key"];
                             this.VaultEntry = DAL.Get(key);
                         }
                     }

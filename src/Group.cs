@@ -60,7 +60,7 @@ namespace PhoneAppLLS
             foreach(VaultEntry item in DAL.VaultEntries.Values)
             {
                 string CaptionGroup = VaultEntry.GetCaptionGroup(item);
-                int index = (CaptionGroup == "#" ? 0 : (Char)(CaptionGroup[0]) - 'a' + 1);
+                int index = (CaptionGroup == "#" ? 0 : CaptionGroup[0] - 'a' + 1);
                 this[index].Items.Add(item);
             }
         }

@@ -65,10 +65,9 @@ namespace PhoneAppLLS
 
         public XElement SaveEntryXML()
         {
-            XElement VaultEntry = new XElement("Entry", new XElement("Caption", Caption),
+            return new XElement("Entry", new XElement("Caption", Caption),
                 new XElement("Identity", Identity), new XElement("Password", Password),
                 new XElement("OtherInfo", OtherInfo));
-            return VaultEntry;
         }
 
         //loads the XElement for a vaultentry
